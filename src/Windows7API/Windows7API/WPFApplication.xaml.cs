@@ -27,13 +27,15 @@ namespace Windows7API
             }
 
             WPFApplication app = new WPFApplication();
-            MainWindow window = new MainWindow();
 
             if (!Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.IsPlatformSupported)
             {
                 MessageBox.Show("Diese Anwendung benötig Windows 7");
                 app.Shutdown();
+                return;
             }
+
+            MainWindow window = new MainWindow();
 
             app.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
             app.Run(window);
