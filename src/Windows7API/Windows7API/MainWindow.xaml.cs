@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -142,7 +143,7 @@ namespace Windows7API
             TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.Indeterminate);
         }
 
-        private void AnimateProgressbar(TaskbarProgressBarState TaskBarState)
+        private async void AnimateProgressbar(TaskbarProgressBarState TaskBarState)
         {
             int Min = 0;
             int Max = 100;
@@ -151,7 +152,7 @@ namespace Windows7API
             for (int Value = Min; Value < Max; Value++)
             {
                 TaskbarManager.Instance.SetProgressValue(Value, Max);
-                Thread.Sleep(100);
+                await Task.Delay(100);
             }
 
             TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.NoProgress);
