@@ -76,19 +76,19 @@ namespace Windows7API
             TaskbarManager.Instance.TabbedThumbnail.SetThumbnailClip(this.Handle, clip);
 
             ThumbnailToolbarButton favouriteButton = new ThumbnailToolbarButton(Properties.Resources.favourite, "Favorite");
-            favouriteButton.Click += new EventHandler<ThumbnailButtonClickedEventArgs>(thumbnailButton1_Click);
+            favouriteButton.Click += new EventHandler<ThumbnailButtonClickedEventArgs>(favouriteButton_Click);
 
             ThumbnailToolbarButton restartButton = new ThumbnailToolbarButton(Properties.Resources.restart, "Restart");
-            restartButton.Click += new EventHandler<ThumbnailButtonClickedEventArgs>(thumbnailButton2_Click);
+            restartButton.Click += new EventHandler<ThumbnailButtonClickedEventArgs>(restartButton_Click);
 
             TaskbarManager.Instance.ThumbnailToolbars.AddButtons(this.Handle, favouriteButton, restartButton);
         }
 
-        private void thumbnailButton2_Click(object sender, ThumbnailButtonClickedEventArgs e)
+        private void restartButton_Click(object sender, ThumbnailButtonClickedEventArgs e)
         {
         }
 
-        private void thumbnailButton1_Click(object sender, ThumbnailButtonClickedEventArgs e)
+        private void favouriteButton_Click(object sender, ThumbnailButtonClickedEventArgs e)
         {
         }
 
