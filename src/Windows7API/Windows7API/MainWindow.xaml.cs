@@ -98,8 +98,7 @@ namespace Windows7API
             {
                 if (handle == IntPtr.Zero)
                 {
-                    WindowInteropHelper interopHelper = new WindowInteropHelper(this);
-                    handle = interopHelper.Handle;
+                    handle = new WindowInteropHelper(this).Handle;
                 }
 
                 return handle;
@@ -223,8 +222,7 @@ namespace Windows7API
             td.Cancelable = true;
             td.StandardButtons = TaskDialogStandardButtons.Cancel;
 
-            var pb = new TaskDialogProgressBar(0, maxValueTicks, 0);
-            td.ProgressBar = pb;
+            td.ProgressBar = new TaskDialogProgressBar(0, maxValueTicks, 0);
 
             td.Show();
         }
